@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 namespace UnityEngine
 {
     // The engine's value, so a plugin built here sets the same flags in the game.
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
+    public enum HideFlags { HideAndDontSave = 61 }
 
     public struct Vector3
     {
