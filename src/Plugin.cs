@@ -80,7 +80,7 @@ internal static class TaaPlaceholder
 
 // --- Patches ---
 
-// 1) TransformAccessArray.Add(Transform transform)
+// TransformAccessArray.Add(Transform transform)
 [HarmonyPatch]
 internal static class Patch_TAA_AddTransform
 {
@@ -106,7 +106,7 @@ internal static class Patch_TAA_AddTransform
     }
 }
 
-// 2) In case something passes arrays (tools / utilities / future calls)
+// In case something passes arrays (tools / utilities / future calls)
 [HarmonyPatch]
 internal static class Patch_TAA_SetTransforms
 {
