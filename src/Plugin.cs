@@ -15,8 +15,7 @@ public sealed class TaaNullGuardPlugin : BaseUnityPlugin
     {
         Log = Logger;
 
-        var harmony = new Harmony("fix.taa.nullguard");
-        harmony.PatchAll();
+        new Harmony("fix.taa.nullguard").PatchAll();
 
         Logger.LogInfo("[TAA NullGuard Placeholder] Patched TransformAccessArray: Add(Transform), SetTransforms(Transform[]), .ctor(Transform[], int)");
     }
